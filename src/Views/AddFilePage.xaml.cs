@@ -58,7 +58,7 @@ namespace CompressPDF.Views
             lblFileName.Text = fileData.FileName;
             // Size comes from the picked bytes in memory, so it is known before any upload
             // progress.
-            lblFileSize.Text = fileData.DataArray.Length.ToDisplaySize();
+            lblFileSize.Text = fileData.DataArray.LongLength.ToDisplaySize();
 
             sfProgressBar.IsIndeterminate = false;
             lblProgressStatus.Text = "File is uploading...";

@@ -9,7 +9,7 @@ namespace CompressPDF.Services.Alpha
 {
     public class AlphaService : IAlphaService
     {
-        private const string BaseUrl = "https://pdf-service.example/api/alpha/";
+        private static readonly string BaseUrl = Environment.GetEnvironmentVariable("ALPHA_SERVICE_URL") ?? "https://pdf-service.example/api/alpha/";
         
         public AlphaService()
         {

@@ -3,6 +3,7 @@ using CompressPDF.Services.Dialog;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Essentials;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 
 namespace CompressPDF.Services.Permission
 {

@@ -1,0 +1,9 @@
+namespace CompressPDF.ViewModels
+{
+    public enum ActionType
+    {
+        Email,
+        Share,
+        Delete
+    }
+}
