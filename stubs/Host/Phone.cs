@@ -281,7 +281,7 @@ namespace CompressPDF.Host
             switch (element)
             {
                 case Label label when string.IsNullOrEmpty(label.FontFamily) && !string.IsNullOrWhiteSpace(label.Text):
-                    return new[] { Regex.Replace(label.Text.Replace("<br/>", " "), "<[^>]+>", "").Trim() };
+                    return new[] { Regex.Replace(Regex.Replace(label.Text, "<[^>]+>", " "), @"\s+", " ").Trim() };
                 case SfButton button when button.Content != null:
                     return new[] { Tappable(button, () => string.Join(" ", Lines(button.Content))) };
                 case Button button:

@@ -51,11 +51,13 @@ namespace PdfService
                     : "";
                 if (!objects.TryGetValue(path, out var original))
                     return Results.NotFound();
+                if (!original.AsSpan().StartsWith("%PDF-"u8))
+                    return Results.UnprocessableEntity("The object is no PDF.");
 
                 var normal = await Compress(original, "/ebook");
                 var best = includeSuggestion ? await Compress(original, "/screen") : normal;
                 if (normal == null || best == null)
-                    return Results.UnprocessableEntity("The object is no PDF.");
+                    return Results.UnprocessableEntity("Ghostscript cannot read the PDF.");
 
                 return Results.Json(new
                 {
