@@ -55,14 +55,12 @@ namespace Plugin.InAppBilling.Abstractions
 {
     public enum ItemType
     {
-        InAppPurchase,
-        Subscription
+        InAppPurchase
     }
 
     public enum PurchaseState
     {
-        Purchased,
-        Canceled
+        Purchased
     }
 
     public enum PurchaseError

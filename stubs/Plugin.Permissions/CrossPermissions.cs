@@ -49,7 +49,6 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
         Storage
     }
 

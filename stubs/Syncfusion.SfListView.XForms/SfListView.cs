@@ -10,16 +10,12 @@ namespace Syncfusion.ListView.XForms
 {
     public enum ItemType
     {
-        Record,
-        GroupHeader,
-        Header,
-        Footer
+        Record
     }
 
     public enum SelectionMode
     {
-        None,
-        Single
+        None
     }
 
     public class ItemTappedEventArgs : EventArgs
