@@ -12,6 +12,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using CompressPDF.Controls;
+using CompressPDF.Services.Device;
+using CompressPDF.ViewModels.Base;
 using MarcTron.Plugin;
 using Plugin.Permissions;
 using Rg.Plugins.Popup.Services;
@@ -31,6 +33,15 @@ namespace CompressPDF.Host
         private readonly List<object> _tappables = new List<object>();
         private Thread _mainThread;
         private Page _shownTab;
+
+        /// <summary>
+        /// Puts the phone's device service in place once in the process, before App's static
+        /// constructor builds the Locator.
+        /// </summary>
+        static Phone()
+        {
+            Locator.Instance.Register<IDeviceService, StatusBar>();
+        }
 
         public App App { get; private set; }
         public TabbedPage Tabs { get; private set; }

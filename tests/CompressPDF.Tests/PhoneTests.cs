@@ -32,6 +32,7 @@ namespace CompressPDF.Tests
         [Fact]
         public async Task Connectivity_ShowsTheLossUnlessAsleep()
         {
+            var mark = Harness.Mark();
             var phone = Harness.StartPhone();
 
             await phone.Enter("network off");
@@ -45,6 +46,9 @@ namespace CompressPDF.Tests
             await phone.Enter("network on");
             await phone.Enter("network off");
             await phone.Until("No Internet Connection");
+
+            Assert.Equal(new[] { "#FF388E3C", "#FFFF204F", "#FF388E3C", "#FF388E3C", "#FFFF204F" },
+                Harness.PrintedSince(mark).Split('\n').Where(l => l.StartsWith("[status bar] ")).Select(l => l.Substring(13)));
         }
     }
 }
