@@ -32,7 +32,7 @@ namespace CompressPDF.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return FilePath?.GetHashCode() ?? 0;
         }
 
         private string DisplayCompressedFileSize()

@@ -85,6 +85,11 @@ namespace CompressPDF.ViewModels
             // each other in the bucket.
             var destinationBlobName = $"{Guid.NewGuid()}.pdf";
             var blobUri = await FirebaseStorageService.AddFile(destinationBlobName, bytes, percentage => { UploadPercentage = percentage; });
+            if (string.IsNullOrEmpty(blobUri))
+            {
+                await DialogService.ShowAlertAsync("Upload failed. Try again", "Upload Failed", "OK");
+                return;
+            }
             // The same percentage property serves upload and download, so it is reset here before
             // the download reports into it.
             UploadPercentage = 0;
@@ -98,6 +103,11 @@ namespace CompressPDF.ViewModels
             MessagingCenter.Send(this, Utils.Constants.MessageKeys.StartProcess, blobUri);
             // The second argument asks the service for a suggestion only for free users.
             var compressPdfModel = await AlphaService.CompressPdf(blobUri, !Settings.IsProVersion);
+            if (compressPdfModel == null)
+            {
+                await DialogService.ShowAlertAsync("Compression failed. Try again", "Compression Failed", "OK");
+                return;
+            }
             MessagingCenter.Send(this, Utils.Constants.MessageKeys.EndProcess, compressPdfModel);
 
             FileDownload = new FileDownloadModel
@@ -150,6 +160,11 @@ namespace CompressPDF.ViewModels
             };
 
             var bytes = await FirebaseStorageService.DownloadFile(FileDownload.FileUri, progress);
+            if (bytes.Length == 0)
+            {
+                await DialogService.ShowAlertAsync("Download failed. Try again", "Download Failed", "OK");
+                return;
+            }
 
             // The local name comes from the picked file's name, not the blob name.
             var tempFile = CreateLocalFile(System.IO.Path.GetFileName(FileDownload.FileName));

@@ -1,11 +1,12 @@
 // Stand-in for Firebase Storage and the compression service that the app calls: it keeps uploaded
-// objects in memory, compresses PDFs with Ghostscript and records purchase reports. Start it bound to
-// loopback: dotnet run --project stubs/PdfService -- --urls http://127.0.0.1:5080
+// objects in memory behind token-signed download links, compresses PDFs with Ghostscript and records
+// purchase reports. Start it bound to loopback: dotnet run --project stubs/PdfService -- --urls http://127.0.0.1:5080
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
+using System.Web;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
@@ -24,13 +25,17 @@ namespace PdfService
             var builder = WebApplication.CreateBuilder(args);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
-            var objects = new ConcurrentDictionary<string, byte[]>();
+            var objects = new ConcurrentDictionary<string, (string Token, byte[] Content)>();
 
             string Store(HttpRequest request, string path, byte[] content)
             {
-                objects[path] = content;
-                return $"{request.Scheme}://{request.Host}/storage/{path}";
+                var token = Guid.NewGuid().ToString();
+                objects[path] = (token, content);
+                return $"{request.Scheme}://{request.Host}/storage/{path}?alt=media&token={token}";
             }
+
+            byte[] Read(string path, string token) =>
+                objects.TryGetValue(path, out var stored) && stored.Token == token ? stored.Content : null;
 
             app.MapPost("/storage/{bucket}/{name}", async (string bucket, string name, HttpRequest request) =>
             {
@@ -39,8 +44,8 @@ namespace PdfService
                 return Store(request, $"{bucket}/{name}", body.ToArray());
             });
 
-            app.MapGet("/storage/{bucket}/{name}", (string bucket, string name) =>
-                objects.TryGetValue($"{bucket}/{name}", out var content)
+            app.MapGet("/storage/{bucket}/{name}", (string bucket, string name, HttpRequest request) =>
+                Read($"{bucket}/{name}", request.Query["token"]) is { } content
                     ? Results.Bytes(content, "application/pdf")
                     : Results.NotFound());
 
@@ -49,7 +54,8 @@ namespace PdfService
                 var path = Uri.TryCreate(bloburi, UriKind.Absolute, out var uri) && uri.AbsolutePath.StartsWith("/storage/")
                     ? uri.AbsolutePath.Substring("/storage/".Length)
                     : "";
-                if (!objects.TryGetValue(path, out var original))
+                var original = Read(path, HttpUtility.ParseQueryString(uri?.Query ?? "")["token"]);
+                if (original == null)
                     return Results.NotFound();
                 if (!original.AsSpan().StartsWith("%PDF-"u8))
                     return Results.UnprocessableEntity("The object is no PDF.");

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -95,6 +96,42 @@ namespace CompressPDF.Tests
             await phone.Answer("** Permission **", "Allow");
             await phone.Answer("** Pick a file **", "");
             Assert.Equal(start, await phone.Screen());
+        }
+
+        [Fact]
+        public async Task NewFile_AlertsAndStopsWhenTheUploadTheCompressionOrTheDownloadFails()
+        {
+            var phone = Harness.StartPhone();
+            var viewModel = (AddFileViewModel) phone.Tabs.Children[0].BindingContext;
+            var pdf = Harness.Pdf("report.pdf", Harness.TextPage);
+            var notPdf = Path.ChangeExtension(pdf, ".txt.pdf");
+            File.WriteAllText(notPdf, "notes");
+            var mark = Harness.Mark();
+
+            Environment.SetEnvironmentVariable("FIREBASE_STORAGE_URL", "http://127.0.0.1:1");
+            try
+            {
+                await phone.Pick(pdf);
+                await phone.Answer("** Upload Failed **", "OK");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("FIREBASE_STORAGE_URL", Harness.ServerUrl);
+            }
+            Assert.DoesNotContain("compresspdf", Harness.PrintedSince(mark));
+
+            await phone.Pick(notPdf);
+            await phone.Answer("** Compression Failed **", "OK");
+
+            await phone.Pick(pdf);
+            await phone.Until("File is compressed");
+            viewModel.FileDownload.FileUri += "x";
+            await phone.Tap("DOWNLOAD");
+            await phone.Answer("** Download Failed **", "OK");
+
+            Assert.Empty(Directory.GetFiles(phone.AppDataDirectory));
+            Assert.Empty(Settings.AllFiles);
+            Assert.DoesNotContain("[app error]", Harness.PrintedSince(mark));
         }
 
         [Fact]

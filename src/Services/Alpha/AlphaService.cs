@@ -24,7 +24,7 @@ namespace CompressPDF.Services.Alpha
 
         public async Task<CompressPdfModel> CompressPdf(string blobUri, bool includeSuggestion = false)
         {
-            var uri = new Uri($"{BaseUrl}compresspdf?bloburi={blobUri}&includeSuggestion={includeSuggestion}");
+            var uri = new Uri($"{BaseUrl}compresspdf?bloburi={Uri.EscapeDataString(blobUri)}&includeSuggestion={includeSuggestion}");
             return await GetApiResult<CompressPdfModel>(uri).ConfigureAwait(false);
         }
 

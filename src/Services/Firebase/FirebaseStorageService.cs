@@ -35,8 +35,7 @@ namespace CompressPDF.Services.Firebase
             {
                 var receivedBytes = 0;
 
-                var client = new WebClient();
-                
+                using (var client = new WebClient())
                 using (var stream = await client.OpenReadTaskAsync(cloudFile))
                 {
                     using (var ms = new MemoryStream())
