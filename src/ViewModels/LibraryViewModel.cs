@@ -19,7 +19,7 @@ namespace CompressPDF.ViewModels
     {
         public LibraryViewModel()
         {
-            ClearAllCommand = new AsyncCommand(ClearAllAysnc);
+            ClearAllCommand = new AsyncCommand(ClearAllAsync);
             FileTapCommand = new AsyncCommand<ItemTappedEventArgs>(FileTapAsync);
             FileOptionTapCommand = new AsyncCommand<FileItemModel>(FileOptionTapAsync);
 
@@ -42,7 +42,7 @@ namespace CompressPDF.ViewModels
             set => SetProperty(ref allFiles, value);
         }
 
-        async Task ClearAllAysnc()
+        async Task ClearAllAsync()
         {
 
             var confirm = await DialogService.ShowConfirmAsync("Are you sure you want to clear all files?", "Clear All", "Yes", "No");

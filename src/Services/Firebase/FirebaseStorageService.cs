@@ -29,7 +29,7 @@ namespace CompressPDF.Services.Firebase
         }
 
         public async Task<byte[]> DownloadFile(string cloudFile,
-            IProgress<DownloadBytesProgress> progessReporter)
+            IProgress<DownloadBytesProgress> progressReporter)
         {
             try
             {
@@ -55,11 +55,11 @@ namespace CompressPDF.Services.Firebase
                             ms.Write(buffer, 0, bytesRead);
 
                             receivedBytes += bytesRead;
-                            if (progessReporter != null)
+                            if (progressReporter != null)
                             {
                                 var args = new DownloadBytesProgress(cloudFile, receivedBytes,
                                     totalBytes);
-                                progessReporter.Report(args);
+                                progressReporter.Report(args);
                             }
                         }
 

@@ -7,6 +7,6 @@ namespace CompressPDF.Services.Firebase
     {
         Task<string> AddFile(string fileName, byte[] content, Action<int> progressChanged = null);
 
-        Task<byte[]> DownloadFile(string cloudFile, IProgress<DownloadBytesProgress> progessReporter);
+        Task<byte[]> DownloadFile(string cloudFile, IProgress<DownloadBytesProgress> progressReporter);
     }
 }
