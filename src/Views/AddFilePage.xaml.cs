@@ -15,8 +15,7 @@ namespace CompressPDF.Views
         /// Pro state may already be set on entry, so the UI is adjusted before any purchase message
         /// arrives.
         /// </summary>
-        public AddFilePage() : 
-                base()
+        public AddFilePage()
         {
             this.InitializeComponent();
             this.UpdateUI();
